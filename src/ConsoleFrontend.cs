@@ -15,9 +15,9 @@ namespace DictInterface
 			// address as is.
 			DictServerInterface myDictInterface = new DictServerInterface(dictURL, 2628);
 			Console.WriteLine("Now trying to open connection");	
-			// Every later step uses the stream, so if the connect fails, the next command fails on
-			// a null stream.
-			myDictInterface.OpenConnection();
+			// Every later step uses the stream, so the session stops when the connect fails.
+			if(!myDictInterface.OpenConnection())
+				return;
 			Console.WriteLine("Opened connection");
 			
 			myDictInterface.GetDatabases();

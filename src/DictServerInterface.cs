@@ -25,6 +25,7 @@ namespace DictInterface
 
 		public Boolean OpenConnection()
 		{
+			Boolean loggedin = false;
 			try
 			{
 				client = new TcpClient(ipaddress, port);
@@ -41,9 +42,8 @@ namespace DictInterface
 				responseData = System.Text.Encoding.ASCII.GetString(data, 0, bytes);
 				responseData = responseData.TrimEnd('\0');
 				
-				// CheckLogin only prints the outcome; the method still returns true whether the
-				// greeting was 220 or not.
 				CheckLogin(responseData);
+				loggedin = responseData.StartsWith("220");
 				
 			}
 			catch (ArgumentNullException e)
@@ -57,7 +57,7 @@ namespace DictInterface
 			// Blocks for a keypress before returning, so the caller pauses here on every connect.
 			Console.WriteLine("\n Press Enter to continue...");
 			Console.Read();
-			return true;
+			return loggedin;
 		}
 		
 		public void CheckLogin(string responseData)
@@ -124,9 +124,10 @@ namespace DictInterface
 				rr = System.Text.Encoding.UTF8.GetString(endflag);
 				rr = rr.TrimEnd('\0');
 				r = r + rr;
-				// The loop stops once the chunk holds CRLF "." CRLF, the end-of-text marker; a
+				// The loop stops once the chunk holds CRLF "." CRLF, the end-of-text marker, or
+				// once the reply is a status line with no text (only 1xx replies carry text); a
 				// marker split across two reads is missed in both chunks.
-				if((rr.IndexOf(Environment.NewLine + "." + Environment.NewLine)) != -1)
+				if(!r.StartsWith("1") || (rr.IndexOf("\r\n.\r\n")) != -1)
 				{
 					break;
 				}
