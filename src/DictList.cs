@@ -22,9 +22,8 @@ namespace DictInterface
 		
 		public DictList(string unparsedDictList)
 		{	
-			// The raw reply is split on '\n' only, so each line may still carry a trailing '\r'
-			// that ends up inside the description.
-			string[] A_dictlist = unparsedDictList.Split('\n');
+			// The raw reply is split on both '\r' and '\n', so no line end stays in a description.
+			string[] A_dictlist = unparsedDictList.Split('\r', '\n');
 			string dictname = " ";
 			table = new Hashtable();
 			//what comes in looks like this:

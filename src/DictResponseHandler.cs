@@ -47,12 +47,13 @@ namespace DictInterface
 		}
 		
 		/// <summary>
-		/// Keys are word strings, so looking one up by an int index finds nothing, and HashEntry
-		/// comes back null.
+		/// Keys are word strings, so the index counts the entries in the table's own order.
 		/// </summary>
 		public string GetWord(int index)
 		{
-			DictEntry HashEntry = (DictEntry) WordTable[index];
+			DictEntry[] entries = new DictEntry[WordTable.Count];
+			WordTable.Values.CopyTo(entries, 0);
+			DictEntry HashEntry = entries[index];
 			return HashEntry.word;
 		}
 		

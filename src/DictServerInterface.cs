@@ -261,7 +261,7 @@ namespace DictInterface
 
 		public string LookUpUsingRegexpDefinition(string word, string db)
 		{
-			string message = "MATCH "+db+" REGEX "+word+"\n";
+			string message = "MATCH "+db+" REGEXP "+word+"\n";
 			writeString(message);
 				
 			string result = getResponse();

@@ -77,6 +77,16 @@ namespace DictInterface.Tests
 		}
 
 		[Fact]
+		public void MatchByRegexpListsTheWord()
+		{
+			DictServerInterface dict = Connect();
+			string result = Reply(() => dict.LookUpUsingRegexpDefinition("^lov", "*"));
+			Assert.StartsWith("152", result);
+			Assert.Contains("devil \"love\"", result);
+			dict.CloseConnection();
+		}
+
+		[Fact]
 		public void ShowCommandsAndClientKeepTheRepliesInStep()
 		{
 			DictServerInterface dict = Connect();
