@@ -67,22 +67,15 @@ namespace DictInterface.Tests
 		}
 
 		[Fact]
-		public void MatchByPrefixListsTheWord()
+		public void MatchByPrefixAndRegexpListsTheWord()
 		{
 			DictServerInterface dict = Connect();
-			string result = Reply(() => dict.LookUpMatchingPrefixDefinition("lov", "*"));
-			Assert.StartsWith("152", result);
-			Assert.Contains("devil \"love\"", result);
-			dict.CloseConnection();
-		}
-
-		[Fact]
-		public void MatchByRegexpListsTheWord()
-		{
-			DictServerInterface dict = Connect();
-			string result = Reply(() => dict.LookUpUsingRegexpDefinition("^lov", "*"));
-			Assert.StartsWith("152", result);
-			Assert.Contains("devil \"love\"", result);
+			foreach(string result in new string[] { Reply(() => dict.LookUpMatchingPrefixDefinition("lov", "*")),
+				Reply(() => dict.LookUpUsingRegexpDefinition("^lov", "*")) })
+			{
+				Assert.StartsWith("152", result);
+				Assert.Contains("devil \"love\"", result);
+			}
 			dict.CloseConnection();
 		}
 
