@@ -16,9 +16,11 @@ namespace DictInterface.Tests
 			StringWriter output = new StringWriter();
 			Console.SetIn(new StringReader(input));
 			Console.SetOut(output);
-			Task session = Task.Run(() => typeof(DictServerInterface).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }));
-			Assert.True(session.Wait(20000), "the session did not finish");
-			return output.ToString();
+			return Reply(() =>
+			{
+				typeof(DictServerInterface).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+				return output.ToString();
+			});
 		}
 
 		static DictServerInterface Connect()
