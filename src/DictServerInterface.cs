@@ -85,8 +85,8 @@ namespace DictInterface
 		{
 			//SEND A MNESSAGE
 			this.message = message;
-			// ASCII encoding turns any non-ASCII character in a word into '?'.
-			Byte[] b_message = System.Text.Encoding.ASCII.GetBytes(message);
+			// Commands are sent in UTF-8, as replies are read.
+			Byte[] b_message = System.Text.Encoding.UTF8.GetBytes(message);
 			
 		    if (stream.CanWrite)
 		    {
@@ -124,10 +124,11 @@ namespace DictInterface
 				rr = System.Text.Encoding.UTF8.GetString(endflag);
 				rr = rr.TrimEnd('\0');
 				r = r + rr;
-				// The loop stops once the chunk holds CRLF "." CRLF, the end-of-text marker, or
-				// once the reply is a status line with no text (only 1xx replies carry text); a
-				// marker split across two reads is missed in both chunks.
-				if(!r.StartsWith("1") || (rr.IndexOf("\r\n.\r\n")) != -1)
+				// The loop stops once the reply is a status line with no text (only 1xx replies
+				// carry text), or once the last CRLF "." CRLF end-of-text marker read so far is
+				// followed by a whole status line that starts no further text.
+				int last = r.LastIndexOf("\r\n.\r\n");
+				if(!r.StartsWith("1") || (last != -1 && r.Length > last + 5 && r[last + 5] != '1' && r.EndsWith("\r\n")))
 				{
 					break;
 				}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using DictInterface;
 using Xunit;
@@ -61,6 +62,9 @@ namespace DictInterface.Tests
 		public void DefineAnswersTheTextOrTheNoMatchLine()
 		{
 			DictServerInterface dict = Connect();
+			// A pause, as while a word is typed, lets dictd's writes of one reply come in several reads.
+			Thread.Sleep(500);
+			Assert.Contains("Systems Analyst", Reply(() => dict.LookUpInAllDBDefinition("sa")));
 			string love = Reply(() => dict.LookUpInGivenDBDefinition("love", "devil"));
 			Assert.StartsWith("150", love);
 			Assert.Contains("LOVE, n.", love);
