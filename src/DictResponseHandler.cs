@@ -148,7 +148,6 @@ namespace DictInterface
 			// and "show databases".
 			request = request.ToLower();
 			Boolean success = false;
-			Boolean state = false;
 			
 			if(request.StartsWith("show d"))
 			{

@@ -103,8 +103,6 @@ namespace DictInterface
 		public string getResponse()
 		{
 			
-			Byte[] data0 = new Byte[256];
-			
 			String r = "";
 			string rr = "";
 			
@@ -113,7 +111,6 @@ namespace DictInterface
 				
 				// Each pass allocates a fresh ReceiveBufferSize buffer, so stale bytes from an
 				// earlier read never show up in this one.
-				Byte[] data = new Byte[client.ReceiveBufferSize];
 				endflag = new Byte[client.ReceiveBufferSize];
 				int bytes = 0;
 				
@@ -148,7 +145,7 @@ namespace DictInterface
 			// next command's reply.
 			writeString(message);
 				
-			string result = getResponse();
+			getResponse();
 		}
 		
 		public string GetDatabaseInfo(string dbKey)
