@@ -103,37 +103,37 @@ namespace DictInterface
 		public string getResponse()
 		{
 			
-			String r = "";
-			string rr = "";
+			String reply = "";
+			string chunk = "";
 			
-			Byte[] endflag = null;
+			Byte[] buffer = null;
 			do {
 				
 				// Each pass allocates a fresh ReceiveBufferSize buffer, so stale bytes from an
 				// earlier read never show up in this one.
-				endflag = new Byte[client.ReceiveBufferSize];
+				buffer = new Byte[client.ReceiveBufferSize];
 				int bytes = 0;
 				
-				bytes = stream.Read(endflag, 0, client.ReceiveBufferSize);
+				bytes = stream.Read(buffer, 0, client.ReceiveBufferSize);
 				
 				// The whole buffer is decoded, not just the bytes read, and the trailing zeros are
 				// then trimmed off.
-				rr = System.Text.Encoding.UTF8.GetString(endflag);
-				rr = rr.TrimEnd('\0');
-				r = r + rr;
+				chunk = System.Text.Encoding.UTF8.GetString(buffer);
+				chunk = chunk.TrimEnd('\0');
+				reply = reply + chunk;
 				// The loop stops once the reply is a status line with no text (only 1xx replies
 				// carry text), or once the last CRLF "." CRLF end-of-text marker read so far is
 				// followed by a whole status line that starts no further text.
-				int last = r.LastIndexOf("\r\n.\r\n");
-				if(!r.StartsWith("1") || (last != -1 && r.Length > last + 5 && r[last + 5] != '1' && r.EndsWith("\r\n")))
+				int last = reply.LastIndexOf("\r\n.\r\n");
+				if(!reply.StartsWith("1") || (last != -1 && reply.Length > last + 5 && reply[last + 5] != '1' && reply.EndsWith("\r\n")))
 				{
 					break;
 				}
-			} while(endflag[0] != 0);
+			} while(buffer[0] != 0);
 			
-			r = CleanDisplay(r);
+			reply = CleanDisplay(reply);
 			
-			return r;
+			return reply;
 
 		}
 		
