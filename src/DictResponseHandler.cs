@@ -16,12 +16,12 @@ namespace DictInterface
 			this.dict = dict;
 		}
 		
-		public void AddDefinition(DictEntry word, string definition)
+		public void AddDefinition(DictEntry entry, string definition)
 		{
 			definitions.Add(definition);
 		}
 		
-		public string[] GetDefinitions(DictEntry word)
+		public string[] GetDefinitions(DictEntry entry)
 		{
 			string[] returndefs = new string[definitions.Count];
 			definitions.CopyTo(returndefs, 0);
